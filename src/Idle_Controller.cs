@@ -31,6 +31,7 @@ public class Idle_Controller : MonoBehaviour
     void Start()
     {
         idle_UI = Idle_UI.Instance;
+        CountMaxChicks();
         PopulateChicksArray();
         StartCoroutine(AddChicksFromQueue());
     }

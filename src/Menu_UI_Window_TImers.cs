@@ -35,9 +35,7 @@ public class Menu_UI_Window_TImers : MonoBehaviour
     public void ShowWindow()
     {
         FindObjectOfType<Menu_LvlSelection>().timersWindowShowed = true;
-        // The event is invoked with no null check, so at least one subscriber must exist before
-        // this window opens.
-        openWindowEvent();
+        openWindowEvent?.Invoke();
         // Resets newBestScore to -1 and saves it under key A29 straight away.
         savingScript.newBestScore = -1;
         savingScript.SaveInt(savingScript.newBestScore, "A29");
