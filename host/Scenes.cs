@@ -151,6 +151,7 @@ public static class Scenes
         }
 
         var chick = Make("chick", null, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(Animator), typeof(Idle_ChickController));
+        chick.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
         var chickController = chick.GetComponent<Idle_ChickController>();
         var heart = Make("heart", chick.transform, typeof(Animator));
         heart.SetActive(false);

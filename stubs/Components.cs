@@ -87,7 +87,7 @@ namespace UnityEngine
         public override string ToString() => "alpha " + value + ", blocksRaycasts " + blocksRaycasts;
     }
 
-    public enum RigidbodyConstraints2D { None = 0, FreezeRotation = 4 }
+    public enum RigidbodyConstraints2D { None = 0, FreezeRotation = 4, FreezeAll = 7 }
 
     public enum ForceMode2D { Force, Impulse }
 

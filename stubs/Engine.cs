@@ -21,6 +21,7 @@ namespace UnityEngine
         internal static bool building;
         internal static int activeScene = -1, pendingScene = -1, frame;
         static GameObject tapped;
+        static double clock;
 
         public static IEnumerable<GameObject> Objects => objects;
 
@@ -46,7 +47,8 @@ namespace UnityEngine
             if (pendingScene >= 0) Load();
             frame++;
             Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
+            clock += deltaTime;
+            Time.time = (float)clock;
             foreach (var mb in Live())
                 if (!mb.started) { mb.started = true; Call(mb, "Start"); }
             Contacts();
