@@ -151,11 +151,6 @@ namespace UnityEngine
     {
         public virtual string name { get; set; }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
-        }
-
         /// <summary>Copies the prefab's objects and scripts; references inside the prefab point at the copies.</summary>
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
