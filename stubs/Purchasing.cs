@@ -41,12 +41,10 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id, storeSpecificId;
-        public ProductType type;
 
-        public ProductDefinition(string id, ProductType type)
+        public ProductDefinition(string id)
         {
             this.id = storeSpecificId = id;
-            this.type = type;
         }
     }
 
@@ -113,13 +111,11 @@ namespace UnityEngine.Purchasing
 
     public class ConfigurationBuilder
     {
-        public readonly List<ProductDefinition> products = new List<ProductDefinition>();
-
         public static ConfigurationBuilder Instance(StandardPurchasingModule module) => new ConfigurationBuilder();
 
+        /// <summary>The store never starts here, so the products are not kept.</summary>
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            products.Add(new ProductDefinition(id, type));
             return this;
         }
     }

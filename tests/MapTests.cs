@@ -39,7 +39,7 @@ public class MapTests : Play
         var output = Run("map");
         Assert.Contains("[log] OnInitializeFailed InitializationFailureReason:PurchasingUnavailable", output);
         Assert.Contains("[text] price_consumable_1: $ 2.99", output);
-        var product = new Product(new ProductDefinition("carrots_doubler", ProductType.NonConsumable));
+        var product = new Product(new ProductDefinition("carrots_doubler"));
         output = Capture(() => Assert.Equal(PurchaseProcessingResult.Complete, IAPController.Instance.ProcessPurchase(new PurchaseEventArgs(product))));
         Assert.Contains("[text] reward_title: Carrot doubler", output);
         Assert.Equal("1", SavedValue("A4"));
