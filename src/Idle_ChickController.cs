@@ -24,8 +24,8 @@ public class Idle_ChickController : MonoBehaviour
     public int buildingIdx = -1;
     public int idx;
 
-    private float x_1;
-    private float x_2;
+    private float x_current;
+    private float x_previous;
 
     private void Awake()
     {
@@ -64,8 +64,8 @@ public class Idle_ChickController : MonoBehaviour
     private void FlipSprite()
     {
         //X FLIP IDLE
-        x_1 = transform.position.x;
-        if (x_1 > x_2)
+        x_current = transform.position.x;
+        if (x_current > x_previous)
         {
             renderer.flipX = false;
             faceRight = false;
@@ -75,7 +75,7 @@ public class Idle_ChickController : MonoBehaviour
             renderer.flipX = true;
             faceRight = true;
         }
-        x_2 = transform.position.x;
+        x_previous = transform.position.x;
     }
 
     private void MoveToTarget()
